@@ -44,14 +44,14 @@ namespace Siemens.VirtualPlatform.LicenseUtilities
             // access.
             try
             {
-                // Open the LicensePaths key in the registry
-                using (RegistryKey licensePaths = Registry.LocalMachine.OpenSubKey(keyPath))
+                // Open the Licensing key in the registry
+                using (RegistryKey licensingKey = Registry.LocalMachine.OpenSubKey(keyPath))
                 {
                     // If it opened ok
-                    if (licensePaths != null)
+                    if (licensingKey != null)
                     {
                         // The key is open, get the license paths from the registry and return to the caller
-                        return licensePaths.GetValue(KEY_LICENSE_PATHS_REGISTRY_NAME).ToString();
+                        return licensingKey.GetValue(KEY_LICENSE_PATHS_REGISTRY_NAME).ToString();
                     }
                 }
 
